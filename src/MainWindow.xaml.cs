@@ -525,7 +525,7 @@ namespace WpfApp1
 
 		private void rotateTracker()
 		{
-			int rotations = (int)Math.Floor((DateTime.Now.Ticks - trackerPivot.Ticks) / 10000000.0);
+			int rotations = (int)Math.Floor((DateTime.Now.Ticks - trackerPivot.Ticks) / (10000000.0 * Properties.Settings.Default.trackingGranularity));
 
 			if (rotations > 0)
 			{
