@@ -602,6 +602,18 @@ namespace WpfApp1
 			settings.Show();
 		}
 
+		private void MenuItem_Click_CharName(object sender, RoutedEventArgs e)
+		{
+			cTokenSource.Cancel();
+			WindowCharDialog dialog = new WindowCharDialog(Properties.Settings.Default.charNameFull);
+			dialog.Owner = this;
+			if (dialog.ShowDialog() == true)
+			{
+				Properties.Settings.Default.charNameFull = dialog.Answer;
+			}
+			ApplySettings(sender, e);
+		}
+
 		public void ApplySettings(object sender, EventArgs e)
 		{
 			Properties.Settings.Default.Save();
