@@ -83,6 +83,7 @@ namespace WpfApp1
 		private void StartMainLoop()
 		{
 
+			cTokenSource.Cancel();
 			heading1.Text = "";
 			content1.Text = "";
 
@@ -123,14 +124,15 @@ namespace WpfApp1
 
 			cTokenSource = new CancellationTokenSource();
 			token = cTokenSource.Token;
+			CancellationToken loopToken = token;
 			Task.Run(() =>
 			{
-				ReadFiles();
+				ReadFiles(loopToken);
 				try
 				{
 					this.Dispatcher.Invoke(() =>
 					{
-						ReaderThread.Fill = Brushes.Red;
+						if (loopToken == token) ReaderThread.Fill = Brushes.Red;
 					});
 				}
 				catch (Exception)
@@ -143,7 +145,7 @@ namespace WpfApp1
 		}
 
 		
-		void ReadFiles()
+		void ReadFiles(CancellationToken token)
 		{
 			this.Dispatcher.Invoke(() =>
 			{
@@ -219,6 +221,7 @@ namespace WpfApp1
 
 					string lastDeath = "";
 					string s;
+					double damage, damageBase;
 					bool freshData = false;
 
 					while ((s = streamReaderService.ReadLine()) != null)
@@ -231,7 +234,8 @@ namespace WpfApp1
 								lastDeath = "Last death to " + sarray[6] + "\n";
 								lastDeath += sarray[10] + " " + sarray[11];
 							}   // onlooser Killed
-							if (charNameFull != "" && sarray[1].IndexOf(charNameFull) != -1 && sarray[8] == "Physical")
+							if (charNameFull != "" && sarray[1].IndexOf(charNameFull) != -1 && sarray[8] == "Physical"
+								&& double.TryParse(sarray[10], styles, provider, out damage) && double.TryParse(sarray[11], styles, provider, out damageBase))
 							{
 								Hit hit = new Hit();
 
@@ -249,11 +253,11 @@ namespace WpfApp1
 									trackerCounters[iDefault].CACounter++;
 								}
 								if (sarray[9].IndexOf("Dodge") != -1) hit.Deflect = true;
-								hit.Damage = double.Parse(sarray[10], styles, provider);
-								hit.DamageBase = double.Parse(sarray[11], styles, provider);
+								hit.Damage = damage;
+								hit.DamageBase = damageBase;
 
 								if (hit.Damage > 0 && hit.DamageBase == 0) hit.DamageBase = hit.Damage;
-								hit.Effectivness = hit.Damage / hit.DamageBase;
+								if (hit.DamageBase > 0) hit.Effectivness = hit.Damage / hit.DamageBase;
 
 								if (hit.Effectivness > 1)
 								{ //debuffer hits, include them in average debuff.
@@ -272,10 +276,13 @@ namespace WpfApp1
 								trackerCounters[iDefault].DamageBase += hit.DamageBase;
 								trackerCounters[iDefault].HitCounter++;
 
-								Hits.Enqueue(hit);
-								while (Hits.Count > hitTrackerLength)
+								lock (Hits)
 								{
-									Hits.Dequeue();
+									Hits.Enqueue(hit);
+									while (Hits.Count > hitTrackerLength)
+									{
+										Hits.Dequeue();
+									}
 								}
 
 
@@ -395,8 +402,8 @@ namespace WpfApp1
 						t += "DPS: " + (sessionCounters.Damage / sessionTimer.Elapsed.TotalSeconds).ToString("N1") + "\n";
 						t += "Crit/hits: " + (((double)sessionCounters.CritCounter / (double)sessionCounters.HitCounter) * 100).ToString("N1") + "%\n";
 						t += "CA/hits: " + (((double)sessionCounters.CACounter / (double)sessionCounters.HitCounter) * 100).ToString("N1") + "%\n";
-						t += "Effectivnes: " + ((sessionCounters.Damage / sessionCounters.DamageBase) * 100).ToString("N1") + "%\n";
-						t += "Avg Debuff: " + ((sessionCounters.DebuffSum / sessionCounters.DebuffCount) * 100).ToString("N1") + "%\n";
+						t += "Effectivnes: " + ((sessionCounters.DamageBase > 0 ? sessionCounters.Damage / sessionCounters.DamageBase : 0) * 100).ToString("N1") + "%\n";
+						t += "Avg Debuff: " + ((sessionCounters.DebuffCount > 0 ? sessionCounters.DebuffSum / sessionCounters.DebuffCount : 0) * 100).ToString("N1") + "%\n";
 						content1.Text = t;
 					} else
 					{
@@ -436,10 +443,10 @@ namespace WpfApp1
 					if (agregateCounter.HitCounter > 0)
 					{
 						TrackerInfoRow.Content = "Eff "
-							+ ((agregateCounter.Damage / agregateCounter.DamageBase) * 100).ToString("N1") + "%"
+							+ ((agregateCounter.DamageBase > 0 ? agregateCounter.Damage / agregateCounter.DamageBase : 0) * 100).ToString("N1") + "%"
 							+ " CA " + (((double)agregateCounter.CACounter / (double)agregateCounter.HitCounter) * 100).ToString("N1") + "%"
 							+ " Crit " + (((double)agregateCounter.CritCounter / (double)agregateCounter.HitCounter) * 100).ToString("N1") + "%"
-							+ " Debuff " + ((agregateCounter.DebuffSum / agregateCounter.DebuffCount) * 100).ToString("N1") + "%"
+							+ " Debuff " + ((agregateCounter.DebuffCount > 0 ? agregateCounter.DebuffSum / agregateCounter.DebuffCount : 0) * 100).ToString("N1") + "%"
 							;
 					}
 
@@ -449,10 +456,10 @@ namespace WpfApp1
 					Counters lastBar = trackerCounters[trackerCounters.Length - 1];
 					if (lastBar.HitCounter > 0)
 					{
-						TrackerSideInfo.Content = "Eff " + ((lastBar.Damage / lastBar.DamageBase) * 100).ToString("N1") + "%" 
+						TrackerSideInfo.Content = "Eff " + ((lastBar.DamageBase > 0 ? lastBar.Damage / lastBar.DamageBase : 0) * 100).ToString("N1") + "%" 
 							+ "\nCA " + (((double)lastBar.CACounter / (double)lastBar.HitCounter) * 100).ToString("N1") + "%"
 							+ "\nCrit " + (((double)lastBar.CritCounter / (double)lastBar.HitCounter) * 100).ToString("N1") + "%"
-							+ "\nDebuff: " + ((lastBar.DebuffSum / lastBar.DebuffCount) * 100).ToString("N1") + "%"; 
+							+ "\nDebuff: " + ((lastBar.DebuffCount > 0 ? lastBar.DebuffSum / lastBar.DebuffCount : 0) * 100).ToString("N1") + "%"; 
 					}
 
 					int Width = Properties.Settings.Default.trackingGraphBarWidth;
@@ -529,6 +536,7 @@ namespace WpfApp1
 
 			if (rotations > 0)
 			{
+				trackerPivot = trackerPivot.AddTicks((long)(rotations * 10000000.0 * Properties.Settings.Default.trackingGranularity));
 				if (rotations > trackerCounters.Length) rotations = trackerCounters.Length;
 				for (int k = 0; k < trackerCounters.Length - rotations; k++)
 				{
@@ -538,8 +546,6 @@ namespace WpfApp1
 				{
 					clearCounter(ref trackerCounters[k]);
 				}
-
-				trackerPivot = DateTime.Now;
 			}
 		}
 
@@ -569,7 +575,7 @@ namespace WpfApp1
 
 		private void MenuItem_Click_Clear_Hits(object sender, RoutedEventArgs e)
 		{
-			Hits.Clear();
+			lock (Hits) Hits.Clear();
 			HitTrackerHits.Content = "";
 			HitTrackerInfo.Content = "";
 			HitTrackerMax.Content = "-";

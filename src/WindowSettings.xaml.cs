@@ -39,16 +39,24 @@ namespace WpfApp1
 
         private void Button_Save_Click(object sender, RoutedEventArgs e)
         {
+            int barWidth, graphLength;
+            double granularity;
+            // Empty, non-numeric or non-positive graph fields beep and keep the window open, with
+            // nothing assigned or saved. The granularity is read with the current culture, as it is shown.
+            if (!int.TryParse(this.TextBox_Graph_Bar_Width.Text, out barWidth) || barWidth <= 0
+                || !double.TryParse(this.TextBox_Graph_Granularity.Text, out granularity) || granularity <= 0
+                || !int.TryParse(this.TextBox_Graph_Length.Text, out graphLength) || graphLength <= 0)
+            {
+                SystemSounds.Beep.Play();
+                return;
+            }
             MySettings.charNameFull = this.TextBox_CharName.Text;
             MySettings.logDir = this.LogPath.Text;
             MySettings.logDir2 = this.LogPath2.Text;
             MySettings.usedLogDir = this.SelectedLogPath.SelectedIndex;
-            // Parse throws on empty or non-numeric text, so Save stops before any later field is
-            // assigned or saved.
-            MySettings.trackingGraphBarWidth = int.Parse(this.TextBox_Graph_Bar_Width.Text);
-            // Parsed with the current culture, so "0.5" and "0,5" are read differently by locale.
-            MySettings.trackingGranularity = double.Parse(this.TextBox_Graph_Granularity.Text);
-            MySettings.trackingWindow = int.Parse(this.TextBox_Graph_Length.Text);
+            MySettings.trackingGraphBarWidth = barWidth;
+            MySettings.trackingGranularity = granularity;
+            MySettings.trackingWindow = graphLength;
             MySettings.WindowTransparencyEnabled = this.WindowTransparencyCheck.IsChecked.Value;
             MySettings.WindowOpacity = this.WindowAlphaSlider.Value;
             // Only Save persists the values; Cancel closes without writing anything.
