@@ -532,11 +532,11 @@ namespace WpfApp1
 
 		private void rotateTracker()
 		{
-			int rotations = (int)Math.Floor((DateTime.Now.Ticks - trackerPivot.Ticks) / (10000000.0 * Properties.Settings.Default.trackingGranularity));
+			int rotations = (int)Math.Floor((DateTime.Now.Ticks - trackerPivot.Ticks) / (TimeSpan.TicksPerSecond * Properties.Settings.Default.trackingGranularity));
 
 			if (rotations > 0)
 			{
-				trackerPivot = trackerPivot.AddTicks((long)(rotations * 10000000.0 * Properties.Settings.Default.trackingGranularity));
+				trackerPivot = trackerPivot.AddTicks((long)(rotations * TimeSpan.TicksPerSecond * Properties.Settings.Default.trackingGranularity));
 				if (rotations > trackerCounters.Length) rotations = trackerCounters.Length;
 				for (int k = 0; k < trackerCounters.Length - rotations; k++)
 				{
