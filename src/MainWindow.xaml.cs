@@ -400,8 +400,8 @@ namespace WpfApp1
 					{
 						string t = "";
 						t += "DPS: " + (sessionCounters.Damage / sessionTimer.Elapsed.TotalSeconds).ToString("N1") + "\n";
-						t += "Crit/hits: " + (((double)sessionCounters.CritCounter / (double)sessionCounters.HitCounter) * 100).ToString("N1") + "%\n";
-						t += "CA/hits: " + (((double)sessionCounters.CACounter / (double)sessionCounters.HitCounter) * 100).ToString("N1") + "%\n";
+						t += "Crit/hits: " + (((double)sessionCounters.CritCounter / sessionCounters.HitCounter) * 100).ToString("N1") + "%\n";
+						t += "CA/hits: " + (((double)sessionCounters.CACounter / sessionCounters.HitCounter) * 100).ToString("N1") + "%\n";
 						t += "Effectivnes: " + ((sessionCounters.DamageBase > 0 ? sessionCounters.Damage / sessionCounters.DamageBase : 0) * 100).ToString("N1") + "%\n";
 						t += "Avg Debuff: " + ((sessionCounters.DebuffCount > 0 ? sessionCounters.DebuffSum / sessionCounters.DebuffCount : 0) * 100).ToString("N1") + "%\n";
 						content1.Text = t;
@@ -444,8 +444,8 @@ namespace WpfApp1
 					{
 						TrackerInfoRow.Content = "Eff "
 							+ ((agregateCounter.DamageBase > 0 ? agregateCounter.Damage / agregateCounter.DamageBase : 0) * 100).ToString("N1") + "%"
-							+ " CA " + (((double)agregateCounter.CACounter / (double)agregateCounter.HitCounter) * 100).ToString("N1") + "%"
-							+ " Crit " + (((double)agregateCounter.CritCounter / (double)agregateCounter.HitCounter) * 100).ToString("N1") + "%"
+							+ " CA " + (((double)agregateCounter.CACounter / agregateCounter.HitCounter) * 100).ToString("N1") + "%"
+							+ " Crit " + (((double)agregateCounter.CritCounter / agregateCounter.HitCounter) * 100).ToString("N1") + "%"
 							+ " Debuff " + ((agregateCounter.DebuffCount > 0 ? agregateCounter.DebuffSum / agregateCounter.DebuffCount : 0) * 100).ToString("N1") + "%"
 							;
 					}
@@ -457,8 +457,8 @@ namespace WpfApp1
 					if (lastBar.HitCounter > 0)
 					{
 						TrackerSideInfo.Content = "Eff " + ((lastBar.DamageBase > 0 ? lastBar.Damage / lastBar.DamageBase : 0) * 100).ToString("N1") + "%" 
-							+ "\nCA " + (((double)lastBar.CACounter / (double)lastBar.HitCounter) * 100).ToString("N1") + "%"
-							+ "\nCrit " + (((double)lastBar.CritCounter / (double)lastBar.HitCounter) * 100).ToString("N1") + "%"
+							+ "\nCA " + (((double)lastBar.CACounter / lastBar.HitCounter) * 100).ToString("N1") + "%"
+							+ "\nCrit " + (((double)lastBar.CritCounter / lastBar.HitCounter) * 100).ToString("N1") + "%"
 							+ "\nDebuff: " + ((lastBar.DebuffCount > 0 ? lastBar.DebuffSum / lastBar.DebuffCount : 0) * 100).ToString("N1") + "%"; 
 					}
 
