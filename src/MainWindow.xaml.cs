@@ -239,18 +239,18 @@ namespace WpfApp1
 							{
 								Hit hit = new Hit();
 
-								int iDefault = trackerCounters.Length - 1;
+								int iLastBar = trackerCounters.Length - 1;
 								if (sarray[9].IndexOf("Critical") != -1)
 								{
 									hit.Crit = true;
 									sessionCounters.CritCounter++;
-									trackerCounters[iDefault].CritCounter++;
+									trackerCounters[iLastBar].CritCounter++;
 								}
 								if (sarray[9].IndexOf("Flank") != -1)
 								{
 									hit.CA = true;
 									sessionCounters.CACounter++;
-									trackerCounters[iDefault].CACounter++;
+									trackerCounters[iLastBar].CACounter++;
 								}
 								if (sarray[9].IndexOf("Dodge") != -1) hit.Deflect = true;
 								hit.Damage = damage;
@@ -264,17 +264,17 @@ namespace WpfApp1
 									sessionCounters.DebuffSum += hit.Effectivness;
 									sessionCounters.DebuffCount++;
 
-									trackerCounters[iDefault].DebuffSum += hit.Effectivness;
-									trackerCounters[iDefault].DebuffCount++;
+									trackerCounters[iLastBar].DebuffSum += hit.Effectivness;
+									trackerCounters[iLastBar].DebuffCount++;
 								}
 
 								sessionCounters.Damage += hit.Damage;
 								sessionCounters.DamageBase += hit.DamageBase;
 								sessionCounters.HitCounter++;
 
-								trackerCounters[iDefault].Damage += hit.Damage;
-								trackerCounters[iDefault].DamageBase += hit.DamageBase;
-								trackerCounters[iDefault].HitCounter++;
+								trackerCounters[iLastBar].Damage += hit.Damage;
+								trackerCounters[iLastBar].DamageBase += hit.DamageBase;
+								trackerCounters[iLastBar].HitCounter++;
 
 								lock (Hits)
 								{
@@ -462,7 +462,7 @@ namespace WpfApp1
 							+ "\nDebuff: " + ((lastBar.DebuffCount > 0 ? lastBar.DebuffSum / lastBar.DebuffCount : 0) * 100).ToString("N1") + "%"; 
 					}
 
-					int Width = Properties.Settings.Default.trackingGraphBarWidth;
+					int barWidth = Properties.Settings.Default.trackingGraphBarWidth;
 					for (int k = 0; k < trackerCounters.Length; k++)
 					{
 						int hRect = 0;
@@ -471,9 +471,9 @@ namespace WpfApp1
 						Rectangle r = new Rectangle();
 						r.Stroke = Brushes.SkyBlue;
 						r.StrokeThickness = 1;
-						r.Width = Width;
+						r.Width = barWidth;
 						r.Height = hRect;
-						Canvas.SetLeft(r, k * Width);
+						Canvas.SetLeft(r, k * barWidth);
 						Canvas.SetTop(r, top);
 						TrackerGraph.Children.Add(r);
 					}
